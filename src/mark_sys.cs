@@ -1,0 +1,186 @@
+/// <summary>
+/// Overlay tags for up to 15 other aircraft and 15 of the player's own units. Slot i of each array
+/// set (objects, view positions, tags, names, text meshes) refers to the same unit.
+/// </summary>
+[System.Serializable]
+public class mark_sys : UnityEngine.MonoBehaviour
+{
+	public cam_sys cam_sys;
+	public UnityEngine.GameObject target_point;
+	public UnityEngine.GameObject player_target_point;
+	public UnityEngine.GameObject[] enemy;
+	public UnityEngine.Vector3[] view_position;
+	public UnityEngine.GameObject[] target_point_all;
+	public string[] enemy_name_all;
+	public UnityEngine.TextMesh[] enemy_name_textmesh;
+	public UnityEngine.GameObject[] player;
+	public UnityEngine.Vector3[] player_view_position;
+	public UnityEngine.GameObject[] player_target_point_all;
+	public string[] player_name_all;
+	public UnityEngine.TextMesh[] player_name_textmesh;
+	public plane_info plane_info;
+	public mark_sys()
+	{
+	}
+	public virtual void Start()
+	{
+		target_point_all = new UnityEngine.GameObject[15];
+		player_target_point_all = new UnityEngine.GameObject[15];
+		view_position = new UnityEngine.Vector3[15];
+		player_view_position = new UnityEngine.Vector3[15];
+		player_name_all = new string[15];
+		enemy_name_all = new string[15];
+		enemy_name_textmesh = new UnityEngine.TextMesh[15];
+		player_name_textmesh = new UnityEngine.TextMesh[15];
+		int index = 0;
+		UnityEngine.GameObject[] points = target_point_all;
+		int count;
+		for (count = points.Length; index < count; index++)
+		{
+			// Tags are created at this transform and parented to it, so local zero is the parked
+			// position that Update uses for hidden tags.
+			points[index] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(target_point, this.transform.position, target_point.transform.rotation);
+			points[index].transform.parent = this.transform;
+		}
+		int playerIndex = 0;
+		UnityEngine.GameObject[] playerPoints = player_target_point_all;
+		for (int playerCount = playerPoints.Length; playerIndex < playerCount; playerIndex++)
+		{
+			playerPoints[playerIndex] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(player_target_point, this.transform.position, player_target_point.transform.rotation);
+			playerPoints[playerIndex].transform.parent = this.transform;
+		}
+	}
+	/// <summary>
+	/// Rebuilds the list from every object tagged Player and writes each name onto the tag in the
+	/// same slot.
+	/// </summary>
+	public virtual void find_enemy()
+	{
+		if (this.cam_sys.player)
+		{
+			enemy = (UnityEngine.GameObject[])UnityEngine.GameObject.FindGameObjectsWithTag("Player");
+			int index = 0;
+			for (; index < UnityScript.Lang.Extensions.get_length(enemy); index++)
+			{
+				this.plane_info = (plane_info)enemy[index].GetComponent("plane_info");
+				enemy_name_all[index] = this.plane_info.player_name;
+				enemy_name_textmesh[index] = (UnityEngine.TextMesh)target_point_all[index].GetComponentInChildren(typeof(UnityEngine.TextMesh));
+				enemy_name_textmesh[index].text = enemy_name_all[index];
+				// The name is written before this check, so own units still get labelled. Nulling
+				// them afterwards keeps their tags parked in Update.
+				if (enemy[index].transform.root == this.cam_sys.player.transform.root)
+				{
+					enemy[index] = null;
+				}
+			}
+		}
+	}
+	public virtual void find_player()
+	{
+		if (this.cam_sys.player)
+		{
+			// Sized by child count, and index advances for every child, not only Player-tagged
+			// ones, so slot i matches child i. Non-Player children leave null slots, which Update
+			// skips.
+			player = new UnityEngine.GameObject[this.cam_sys.player.transform.root.childCount];
+			int index = 0;
+			UnityEngine.Transform child;
+			System.Collections.IEnumerator children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((System.Object)this.cam_sys.player.transform.root);
+			while (children.MoveNext())
+			{
+				System.Object current = (System.Object)children.Current;
+				if (!(current is UnityEngine.Transform))
+				{
+					current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Transform));
+				}
+				child = (UnityEngine.Transform)current;
+				if (child.tag.Equals("Player"))
+				{
+					player[index] = child.gameObject;
+					UnityScript.Lang.UnityRuntimeServices.Update(children, (System.Object)child);
+					this.plane_info = (plane_info)player[index].GetComponent("plane_info");
+					player_name_all[index] = this.plane_info.player_name;
+					player_name_textmesh[index] = (UnityEngine.TextMesh)player_target_point_all[index].GetComponentInChildren(typeof(UnityEngine.TextMesh));
+					player_name_textmesh[index].text = player_name_all[index];
+				}
+				index++;
+			}
+		}
+	}
+	public virtual void Update()
+	{
+		int index = 0;
+		for (; index < UnityScript.Lang.Extensions.get_length(view_position); index++)
+		{
+			// Unity's implicit bool is false for null and destroyed objects, so vacated, own-unit
+			// and gap slots fall to the else branch.
+			if (index < UnityScript.Lang.Extensions.get_length(enemy) && enemy[index] && this.cam_sys.player)
+			{
+				ref UnityEngine.Vector3 enemyView = ref view_position[index];
+				enemyView = this.GetComponent<UnityEngine.Camera>().WorldToViewportPoint(enemy[index].transform.position);
+				// Viewport z is the distance in front of the camera. At 2 or less the unit is
+				// behind the camera or nearer than the tag plane, so the tag is parked instead.
+				if (view_position[index].z <= 2)
+				{
+					if (target_point_all[index].transform.localPosition != UnityEngine.Vector3.zero)
+					{
+						target_point_all[index].transform.localPosition = UnityEngine.Vector3.zero;
+					}
+				}
+				else
+				{
+					// Places the tag at the unit's viewport x,y on a plane 2 units ahead, so it
+					// sits over the unit on screen at a constant depth.
+					target_point_all[index].transform.position = this.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(new UnityEngine.Vector3(view_position[index].x, view_position[index].y, (float)2));
+				}
+			}
+			else
+			{
+				// The zero check makes the reset run once per vacated slot rather than every
+				// frame.
+				if (view_position[index] != UnityEngine.Vector3.zero)
+				{
+					ref UnityEngine.Vector3 clearedView = ref view_position[index];
+					clearedView = UnityEngine.Vector3.zero;
+					target_point_all[index].transform.localPosition = UnityEngine.Vector3.zero;
+				}
+			}
+		}
+		int playerIndex = 0;
+		for (; playerIndex < UnityScript.Lang.Extensions.get_length(player_view_position); playerIndex++)
+		{
+			// Also skips the camera's own player object.
+			if (playerIndex < UnityScript.Lang.Extensions.get_length(player) && player[playerIndex] && this.cam_sys.player && player[playerIndex] != this.cam_sys.player)
+			{
+				ref UnityEngine.Vector3 playerView = ref player_view_position[playerIndex];
+				playerView = this.GetComponent<UnityEngine.Camera>().WorldToViewportPoint(player[playerIndex].transform.position);
+				if (player_view_position[playerIndex].z <= 2)
+				{
+					if (player_target_point_all[playerIndex].transform.localPosition != UnityEngine.Vector3.zero)
+					{
+						player_target_point_all[playerIndex].transform.localPosition = UnityEngine.Vector3.zero;
+					}
+				}
+				else
+				{
+					player_target_point_all[playerIndex].transform.position = this.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(new UnityEngine.Vector3(player_view_position[playerIndex].x, player_view_position[playerIndex].y, (float)2));
+				}
+			}
+			else
+			{
+				if (player_view_position[playerIndex] != UnityEngine.Vector3.zero)
+				{
+					ref UnityEngine.Vector3 clearedPlayerView = ref player_view_position[playerIndex];
+					clearedPlayerView = UnityEngine.Vector3.zero;
+					player_target_point_all[playerIndex].transform.localPosition = UnityEngine.Vector3.zero;
+				}
+			}
+		}
+	}
+	public virtual void Main()
+	{
+		// Both lists refresh immediately and then every 0.5 s.
+		InvokeRepeating("find_enemy", (float)0, 0.5f);
+		InvokeRepeating("find_player", (float)0, 0.5f);
+	}
+}
