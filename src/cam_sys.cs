@@ -278,8 +278,8 @@ public class cam_sys : MonoBehaviour {
 						}
 						
 						// A touch on the right half that is outside every button keeps boosting on
-						// every frame it is held.
-						if (!(sniper_mode && viewback) && !(fire_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position)||
+						// every frame it is held, except in scope mode or while looking back.
+						if (!(sniper_mode || viewback) && !(fire_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position)||
 							sniper_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position)||
 							shootgun_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position)||
 							viewback_button.GetComponent<GUITexture>().HitTest(Input.touches[i].position)

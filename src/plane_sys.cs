@@ -38,6 +38,8 @@ public class plane_sys : MonoBehaviour {
 			angle.y += move_dir.x * plane_rot * Time.deltaTime;
 		}
 		transform.localEulerAngles = new Vector3(pitch, angle.y, 0);
+		// down_speed eases back first, so a plane held on the ground still creeps and can climb off.
+		down_speed = Mathf.Lerp(down_speed, 0, Time.deltaTime * 2);
 		transform.Translate(Vector3.forward * (plane_speed + plane_addspeed - down_speed) * Time.deltaTime);
 		
 		// Boosting spends energy; at 0 it stops until the energy has refilled to the max.
@@ -54,7 +56,6 @@ public class plane_sys : MonoBehaviour {
 			if (plane_enegy >= plane_enegy_max) plane_out_enegy = false;
 			plane_addspeed = Mathf.Lerp(plane_addspeed, 0, Time.deltaTime);
 		}
-		down_speed = Mathf.Lerp(down_speed, 0, Time.deltaTime * 2);
 		been_hit = Mathf.MoveTowards(been_hit, 0, Time.deltaTime);
 		
 		if (machinegun_firetime > 0) {
