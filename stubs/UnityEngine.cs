@@ -220,7 +220,7 @@ namespace UnityEngine {
 			objects.Remove(g);
 		}
 
-		// Runs the routine to its first yield now, as Unity does, and on later frames from Update.
+		// Runs the routine to its first yield now, as Unity does, and on later frames after Update.
 		internal static Coroutine start_routine(MonoBehaviour owner, IEnumerator body) {
 			var r = new co_routine { owner = owner, body = body };
 			if (advance(r)) routines.Add(r);
