@@ -51,8 +51,8 @@ public class mark_sys : UnityEngine.MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Rebuilds the list from every object tagged Player and writes each name onto the tag in the
-	/// same slot.
+	/// Rebuilds the list from every object tagged Player and writes the first 15 names onto the
+	/// tags in the same slots.
 	/// </summary>
 	public virtual void find_enemy()
 	{
@@ -60,7 +60,7 @@ public class mark_sys : UnityEngine.MonoBehaviour
 		{
 			enemy = (UnityEngine.GameObject[])UnityEngine.GameObject.FindGameObjectsWithTag("Player");
 			int index = 0;
-			for (; index < UnityScript.Lang.Extensions.get_length(enemy); index++)
+			for (; index < UnityScript.Lang.Extensions.get_length(enemy) && index < target_point_all.Length; index++)
 			{
 				this.plane_info = (plane_info)enemy[index].GetComponent("plane_info");
 				enemy_name_all[index] = this.plane_info.player_name;
@@ -80,8 +80,8 @@ public class mark_sys : UnityEngine.MonoBehaviour
 		if (this.cam_sys.player)
 		{
 			// Sized by child count, and index advances for every child, not only Player-tagged
-			// ones, so slot i matches child i. Non-Player children leave null slots, which Update
-			// skips.
+			// ones, so slot i matches child i. Non-Player children, and children past the 15 tags,
+			// leave null slots, which Update skips.
 			player = new UnityEngine.GameObject[this.cam_sys.player.transform.root.childCount];
 			int index = 0;
 			UnityEngine.Transform child;
@@ -94,7 +94,7 @@ public class mark_sys : UnityEngine.MonoBehaviour
 					current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Transform));
 				}
 				child = (UnityEngine.Transform)current;
-				if (child.tag.Equals("Player"))
+				if (child.tag.Equals("Player") && index < player_target_point_all.Length)
 				{
 					player[index] = child.gameObject;
 					UnityScript.Lang.UnityRuntimeServices.Update(children, (System.Object)child);

@@ -20,6 +20,8 @@ public class plane_info : MonoBehaviour {
 	public bool client_dead;
 	public explosion_manager explosion_manager;
 	public plane_manager plane_manager;
+	// The part of a point of ground damage not yet taken, carried to the next frame.
+	float ground_damage;
 
 	public void Start () {
 		plane_manager = (plane_manager)gameObject.GetComponent("plane_manager");
@@ -202,9 +204,11 @@ public class plane_info : MonoBehaviour {
 			plane_sys.down_speed = plane_sys.plane_speed;
 			int dmg;
 			// On the ground, an AI plane loses 10% of max_hp per second, a player plane 400%, so a
-			// player dies within about a quarter of a second.
-			if (ai_sys.enabled) dmg = (int)(max_hp*Time.deltaTime*0.1f);
-			else dmg = (int)(max_hp*Time.deltaTime*4);
+			// player dies within about a quarter of a second. Fractions carry over between frames.
+			if (ai_sys.enabled) ground_damage += max_hp*Time.deltaTime*0.1f;
+			else ground_damage += max_hp*Time.deltaTime*4;
+			dmg = (int)ground_damage;
+			ground_damage -= dmg;
 			gotdamage(dmg, "ground", 3);
 			if (ai_sys.enabled) {
 				ai_sys.go_higher();

@@ -8,7 +8,7 @@ public class smork_trail : UnityEngine.MonoBehaviour
 	}
 	public virtual void Start()
 	{
-		this.GetComponent<UnityEngine.Rigidbody>().drag = (float)UnityEngine.Random.Range(0, 1);
+		this.GetComponent<UnityEngine.Rigidbody>().drag = UnityEngine.Random.Range((float)0, (float)1);
 		// End width ranges from 1 to 7, start width from 0.1 to 0.6, and trail time from 0.3 to
 		// 4.3 s.
 		trailRenderer.endWidth = (float)1 + UnityEngine.Random.value * (float)6;

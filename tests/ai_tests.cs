@@ -49,7 +49,7 @@ public class ai_tests {
 		Engine.run(4);
 		Assert.Equal(0, red1.ai_sys.action);
 		Assert.True(red1.transform.position.y > 30);
-		Assert.True(red1.plane_hp > 0);
+		Assert.InRange(red1.plane_hp, 1, 99);
 	}
 
 	[Fact]

@@ -61,6 +61,12 @@ public class scene_tests {
 		Assert.Equal(Vector3.zero, marks.target_point_all[1].transform.localPosition);
 		Assert.Equal("wingman", marks.player_name_textmesh[1].text);
 		Assert.Equal(Vector3.zero, marks.target_point_all[3].transform.localPosition);
+
+		// With more planes than tags, the first 15 of each list are tagged.
+		for (int i = 0; i < 14; i++) ((GameObject)Object.Instantiate(plane("wingman").gameObject, Vector3.zero, Quaternion.identity)).transform.parent = cam.player.transform.root;
+		marks.find_enemy();
+		marks.find_player();
+		Assert.Equal("wingman", marks.player_name_textmesh[14].text);
 	}
 
 	[Fact]
