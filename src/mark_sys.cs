@@ -19,9 +19,6 @@ public class mark_sys : UnityEngine.MonoBehaviour
 	public string[] player_name_all;
 	public UnityEngine.TextMesh[] player_name_textmesh;
 	public plane_info plane_info;
-	public mark_sys()
-	{
-	}
 	public virtual void Start()
 	{
 		target_point_all = new UnityEngine.GameObject[15];
@@ -32,22 +29,17 @@ public class mark_sys : UnityEngine.MonoBehaviour
 		enemy_name_all = new string[15];
 		enemy_name_textmesh = new UnityEngine.TextMesh[15];
 		player_name_textmesh = new UnityEngine.TextMesh[15];
-		int index = 0;
-		UnityEngine.GameObject[] points = target_point_all;
-		int count;
-		for (count = points.Length; index < count; index++)
+		for (int index = 0; index < target_point_all.Length; index++)
 		{
 			// Tags are created at this transform and parented to it, so local zero is the parked
 			// position that Update uses for hidden tags.
-			points[index] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(target_point, this.transform.position, target_point.transform.rotation);
-			points[index].transform.parent = this.transform;
+			target_point_all[index] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(target_point, this.transform.position, target_point.transform.rotation);
+			target_point_all[index].transform.parent = this.transform;
 		}
-		int playerIndex = 0;
-		UnityEngine.GameObject[] playerPoints = player_target_point_all;
-		for (int playerCount = playerPoints.Length; playerIndex < playerCount; playerIndex++)
+		for (int index = 0; index < player_target_point_all.Length; index++)
 		{
-			playerPoints[playerIndex] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(player_target_point, this.transform.position, player_target_point.transform.rotation);
-			playerPoints[playerIndex].transform.parent = this.transform;
+			player_target_point_all[index] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(player_target_point, this.transform.position, player_target_point.transform.rotation);
+			player_target_point_all[index].transform.parent = this.transform;
 		}
 	}
 	/// <summary>
@@ -58,9 +50,8 @@ public class mark_sys : UnityEngine.MonoBehaviour
 	{
 		if (this.cam_sys.player)
 		{
-			enemy = (UnityEngine.GameObject[])UnityEngine.GameObject.FindGameObjectsWithTag("Player");
-			int index = 0;
-			for (; index < UnityScript.Lang.Extensions.get_length(enemy) && index < target_point_all.Length; index++)
+			enemy = UnityEngine.GameObject.FindGameObjectsWithTag("Player");
+			for (int index = 0; index < enemy.Length && index < target_point_all.Length; index++)
 			{
 				this.plane_info = (plane_info)enemy[index].GetComponent("plane_info");
 				enemy_name_all[index] = this.plane_info.player_name;
@@ -84,20 +75,11 @@ public class mark_sys : UnityEngine.MonoBehaviour
 			// leave null slots, which Update skips.
 			player = new UnityEngine.GameObject[this.cam_sys.player.transform.root.childCount];
 			int index = 0;
-			UnityEngine.Transform child;
-			System.Collections.IEnumerator children = UnityScript.Lang.UnityRuntimeServices.GetEnumerator((System.Object)this.cam_sys.player.transform.root);
-			while (children.MoveNext())
+			foreach (UnityEngine.Transform child in this.cam_sys.player.transform.root)
 			{
-				System.Object current = (System.Object)children.Current;
-				if (!(current is UnityEngine.Transform))
-				{
-					current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Transform));
-				}
-				child = (UnityEngine.Transform)current;
 				if (child.tag.Equals("Player") && index < player_target_point_all.Length)
 				{
 					player[index] = child.gameObject;
-					UnityScript.Lang.UnityRuntimeServices.Update(children, (System.Object)child);
 					this.plane_info = (plane_info)player[index].GetComponent("plane_info");
 					player_name_all[index] = this.plane_info.player_name;
 					player_name_textmesh[index] = (UnityEngine.TextMesh)player_target_point_all[index].GetComponentInChildren(typeof(UnityEngine.TextMesh));
@@ -109,15 +91,13 @@ public class mark_sys : UnityEngine.MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		int index = 0;
-		for (; index < UnityScript.Lang.Extensions.get_length(view_position); index++)
+		for (int index = 0; index < view_position.Length; index++)
 		{
 			// Unity's implicit bool is false for null and destroyed objects, so vacated, own-unit
 			// and gap slots fall to the else branch.
-			if (index < UnityScript.Lang.Extensions.get_length(enemy) && enemy[index] && this.cam_sys.player)
+			if (index < enemy.Length && enemy[index] && this.cam_sys.player)
 			{
-				ref UnityEngine.Vector3 enemyView = ref view_position[index];
-				enemyView = this.GetComponent<UnityEngine.Camera>().WorldToViewportPoint(enemy[index].transform.position);
+				view_position[index] = this.GetComponent<UnityEngine.Camera>().WorldToViewportPoint(enemy[index].transform.position);
 				// Viewport z is the distance in front of the camera. At 2 or less the unit is
 				// behind the camera or nearer than the tag plane, so the tag is parked instead.
 				if (view_position[index].z <= 2)
@@ -131,7 +111,7 @@ public class mark_sys : UnityEngine.MonoBehaviour
 				{
 					// Places the tag at the unit's viewport x,y on a plane 2 units ahead, so it
 					// sits over the unit on screen at a constant depth.
-					target_point_all[index].transform.position = this.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(new UnityEngine.Vector3(view_position[index].x, view_position[index].y, (float)2));
+					target_point_all[index].transform.position = this.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(new UnityEngine.Vector3(view_position[index].x, view_position[index].y, 2));
 				}
 			}
 			else
@@ -140,20 +120,17 @@ public class mark_sys : UnityEngine.MonoBehaviour
 				// frame.
 				if (view_position[index] != UnityEngine.Vector3.zero)
 				{
-					ref UnityEngine.Vector3 clearedView = ref view_position[index];
-					clearedView = UnityEngine.Vector3.zero;
+					view_position[index] = UnityEngine.Vector3.zero;
 					target_point_all[index].transform.localPosition = UnityEngine.Vector3.zero;
 				}
 			}
 		}
-		int playerIndex = 0;
-		for (; playerIndex < UnityScript.Lang.Extensions.get_length(player_view_position); playerIndex++)
+		for (int playerIndex = 0; playerIndex < player_view_position.Length; playerIndex++)
 		{
 			// Also skips the camera's own player object.
-			if (playerIndex < UnityScript.Lang.Extensions.get_length(player) && player[playerIndex] && this.cam_sys.player && player[playerIndex] != this.cam_sys.player)
+			if (playerIndex < player.Length && player[playerIndex] && this.cam_sys.player && player[playerIndex] != this.cam_sys.player)
 			{
-				ref UnityEngine.Vector3 playerView = ref player_view_position[playerIndex];
-				playerView = this.GetComponent<UnityEngine.Camera>().WorldToViewportPoint(player[playerIndex].transform.position);
+				player_view_position[playerIndex] = this.GetComponent<UnityEngine.Camera>().WorldToViewportPoint(player[playerIndex].transform.position);
 				if (player_view_position[playerIndex].z <= 2)
 				{
 					if (player_target_point_all[playerIndex].transform.localPosition != UnityEngine.Vector3.zero)
@@ -163,15 +140,14 @@ public class mark_sys : UnityEngine.MonoBehaviour
 				}
 				else
 				{
-					player_target_point_all[playerIndex].transform.position = this.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(new UnityEngine.Vector3(player_view_position[playerIndex].x, player_view_position[playerIndex].y, (float)2));
+					player_target_point_all[playerIndex].transform.position = this.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(new UnityEngine.Vector3(player_view_position[playerIndex].x, player_view_position[playerIndex].y, 2));
 				}
 			}
 			else
 			{
 				if (player_view_position[playerIndex] != UnityEngine.Vector3.zero)
 				{
-					ref UnityEngine.Vector3 clearedPlayerView = ref player_view_position[playerIndex];
-					clearedPlayerView = UnityEngine.Vector3.zero;
+					player_view_position[playerIndex] = UnityEngine.Vector3.zero;
 					player_target_point_all[playerIndex].transform.localPosition = UnityEngine.Vector3.zero;
 				}
 			}
@@ -180,7 +156,7 @@ public class mark_sys : UnityEngine.MonoBehaviour
 	public virtual void Main()
 	{
 		// Both lists refresh immediately and then every 0.5 s.
-		InvokeRepeating("find_enemy", (float)0, 0.5f);
-		InvokeRepeating("find_player", (float)0, 0.5f);
+		InvokeRepeating("find_enemy", 0, 0.5f);
+		InvokeRepeating("find_player", 0, 0.5f);
 	}
 }
