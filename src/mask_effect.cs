@@ -2,18 +2,14 @@
 public class mask_effect : UnityEngine.MonoBehaviour
 {
 	public float mask_alpha;
-	public mask_effect()
-	{
-	}
 	public virtual void Start()
 	{
 		this.GetComponent<UnityEngine.Renderer>().enabled = true;
 		// Always starts fully opaque, whatever alpha the material had, so the scene begins masked
 		// until bright() is called.
-		mask_alpha = (float)1;
-		float alpha = this.mask_alpha;
+		mask_alpha = 1;
 		UnityEngine.Color color = this.GetComponent<UnityEngine.Renderer>().material.color;
-		color.a = alpha;
+		color.a = this.mask_alpha;
 		this.GetComponent<UnityEngine.Renderer>().material.color = color;
 	}
 	public virtual void Update()
@@ -29,11 +25,11 @@ public class mask_effect : UnityEngine.MonoBehaviour
 	}
 	public virtual void dark()
 	{
-		this.mask_alpha = (float)1;
+		this.mask_alpha = 1;
 	}
 	public virtual void bright()
 	{
-		this.mask_alpha = (float)0;
+		this.mask_alpha = 0;
 	}
 	public virtual void Main()
 	{
