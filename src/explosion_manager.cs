@@ -51,36 +51,31 @@ public class explosion_manager : MonoBehaviour {
 	/// explicitly because the template may be inactive.
 	/// </summary>
 	public virtual void do_explosion_big (Vector3 pos) {
-		GameObject clone = null;
-		clone = (GameObject)Instantiate(explosion_big, pos,
+		GameObject clone = (GameObject)Instantiate(explosion_big, pos,
 								        transform.rotation);
 		clone.SetActive(true);
 	}
 	
 	public virtual void do_explosion_mid (Vector3 pos) {
-		GameObject clone = null;
-		clone = (GameObject)Instantiate(explosion_mid, pos,
+		GameObject clone = (GameObject)Instantiate(explosion_mid, pos,
 								        transform.rotation);
 		clone.SetActive(true);
 	}
 	
 	public virtual void do_explosion_small (Vector3 pos) {
-		GameObject clone = null;
-		clone = (GameObject)Instantiate(explosion_small, pos,
+		GameObject clone = (GameObject)Instantiate(explosion_small, pos,
 								        transform.rotation);
 		clone.SetActive(true);
 	}
 	
 	public virtual void do_smoke_big (Vector3 pos) {
-		GameObject clone = null;
-		clone = (GameObject)Instantiate(smoke_big, pos,
+		GameObject clone = (GameObject)Instantiate(smoke_big, pos,
 								transform.rotation);
 		clone.SetActive(true);
 	}
 	
 	public virtual void do_spark (Vector3 pos) {
-		GameObject clone = null;
-		clone = (GameObject)Instantiate(spark, pos,
+		GameObject clone = (GameObject)Instantiate(spark, pos,
 								transform.rotation);
 		clone.SetActive(true);
 	}
@@ -90,8 +85,7 @@ public class explosion_manager : MonoBehaviour {
 	/// </summary>
 	public virtual void do_smoke_trail (int num, Vector3 pos) {
 		for (var i = 0; i < num; i++) {
-			GameObject clone = null;
-			clone = (GameObject)Instantiate(smoke_trail, pos,
+			GameObject clone = (GameObject)Instantiate(smoke_trail, pos,
 									transform.rotation);
 			clone.SetActive(true);
 		}

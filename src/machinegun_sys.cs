@@ -83,8 +83,8 @@ public class machinegun_sys : MonoBehaviour {
 				// A random roll around the local z axis varies each muzzle's particle pattern from
 				// frame to frame.
 				int rand = Random.Range(0, 360);
-				Vector3 localangle2 = weapon_fire[x].transform.localEulerAngles;
-				weapon_fire[x].transform.localEulerAngles = localangle2 = new Vector3(localangle2.x, localangle2.y, rand);
+				Vector3 local_angle = weapon_fire[x].transform.localEulerAngles;
+				weapon_fire[x].transform.localEulerAngles = new Vector3(local_angle.x, local_angle.y, rand);
 			} else {
 				if (weapon_fire[x].GetComponent<ParticleEmitter>().emit == true) weapon_fire[x].GetComponent<ParticleEmitter>().emit = false;
 				if (weapon_effect[x].GetComponent<Renderer>().enabled == true) weapon_effect[x].GetComponent<Renderer>().enabled = false;
@@ -129,11 +129,8 @@ public class machinegun_sys : MonoBehaviour {
 	/// 150 lands 0.5 s later.
 	/// </summary>
 	public IEnumerator attack_enemy (float dis, GameObject enemy) {
-		float destroy_time;
-		destroy_time = dis / 300;
-		yield return new WaitForSeconds(destroy_time);
-		plane_info plane_info;
-		plane_info = (plane_info)enemy.GetComponent("plane_info");
+		yield return new WaitForSeconds(dis / 300);
+		plane_info plane_info = (plane_info)enemy.GetComponent("plane_info");
 		plane_info.gotdamage(machinegun_damage, playername, 0);
 		// Applies the damage locally, then sends the same RPC to the other peers when networked;
 		// weapon id 0 is the machine gun.
