@@ -121,16 +121,14 @@ public class cam_sys : MonoBehaviour {
 			else
 				shootgun_button.SetActive(false);
 			
-			SphereCollider bolder_col;
-			bolder_col = null;
 			// The cast requires the player's collider to be a SphereCollider. Any other collider
 			// type throws here.
-			bolder_col = (SphereCollider)player.GetComponent<Collider>();
+			SphereCollider sphere_col = (SphereCollider)player.GetComponent<Collider>();
 			// Camera distance grows with the square of the collider radius, but height grows only
 			// linearly. For example, radius 2 gives cam_dis 2*2*1.5+0.5 = 6.5 and cam_height
 			// 2*0.8+0.2 = 1.8.
-			cam_dis = bolder_col.radius * bolder_col.radius * 1.5f + 0.5f;
-			cam_height = bolder_col.radius * 0.8f + 0.2f;
+			cam_dis = sphere_col.radius * sphere_col.radius * 1.5f + 0.5f;
+			cam_height = sphere_col.radius * 0.8f + 0.2f;
 			
 			ai_sys = (ai_sys)player.GetComponent("ai_sys");
 		}
@@ -138,7 +136,7 @@ public class cam_sys : MonoBehaviour {
 			
 	public virtual void Update () {
 		if (Input.GetKeyDown("escape"))
-			StartCoroutine_Auto(findplayer(0));	
+			StartCoroutine(findplayer(0));	
 		if (player) {
 			if (plane_sys.crash == false && ai_sys.enabled == false) {
 				

@@ -31,8 +31,8 @@ public class plane_info : MonoBehaviour {
 		GameObject tag = GameObject.FindWithTag("explo");
 		if (tag) explosion_manager = (explosion_manager)tag.GetComponent("explosion_manager");
 		cam_sys = (cam_sys)Camera.main.GetComponent("cam_sys");
-		ParticleAnimator ps1 = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
-		ps1.autodestruct = false;
+		ParticleAnimator dead_animator = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
+		dead_animator.autodestruct = false;
 	}
 	
 	[RPC]
@@ -189,8 +189,8 @@ public class plane_info : MonoBehaviour {
 			dead_time = Time.time + 1000;
 		} else {
 			ai_sys.action = 0;
-			ParticleAnimator ps = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
-			ps.autodestruct = true;
+			ParticleAnimator dead_animator = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
+			dead_animator.autodestruct = true;
 			smork_dead.GetComponent<ParticleEmitter>().emit = false;
 			// The death smoke is unparented and left to destroy itself, so it outlives the plane.
 			smork_dead.transform.parent = null;
@@ -202,12 +202,11 @@ public class plane_info : MonoBehaviour {
 		if (collisionInfo.gameObject.tag == "ground") {
 			plane_sys.plane_addspeed = 0;
 			plane_sys.down_speed = plane_sys.plane_speed;
-			int dmg;
 			// On the ground, an AI plane loses 10% of max_hp per second, a player plane 400%, so a
 			// player dies within about a quarter of a second. Fractions carry over between frames.
 			if (ai_sys.enabled) ground_damage += max_hp*Time.deltaTime*0.1f;
 			else ground_damage += max_hp*Time.deltaTime*4;
-			dmg = (int)ground_damage;
+			int dmg = (int)ground_damage;
 			ground_damage -= dmg;
 			gotdamage(dmg, "ground", 3);
 			if (ai_sys.enabled) {

@@ -113,7 +113,6 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.start_routine(this, routine);
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void InvokeRepeating(string method, float time, float repeat_rate) => Engine.invokes.Add(new Engine.repeat_call { owner = this, method = method, next = Engine.now + time, rate = repeat_rate });
 		public static void print(object message) => Console.WriteLine(message);
 	}
