@@ -102,10 +102,10 @@ public class cam_sys : MonoBehaviour {
 			}
 			else {
 				player = all_player[Random.Range(0, all_player.Length)];
-				foreach (GameObject it1 in all_player) {
-					ai_sys = (ai_sys)it1.GetComponent("ai_sys");
+				foreach (GameObject it in all_player) {
+					ai_sys = (ai_sys)it.GetComponent("ai_sys");
 					if (ai_sys.enabled == false) {
-						player = it1;
+						player = it;
 						break;
 					}
 				}

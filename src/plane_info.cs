@@ -28,8 +28,8 @@ public class plane_info : MonoBehaviour {
 		plane_hp = max_hp;
 		dead = false;
 		client_dead = dead;
-		GameObject tag = GameObject.FindWithTag("explo");
-		if (tag) explosion_manager = (explosion_manager)tag.GetComponent("explosion_manager");
+		GameObject explo = GameObject.FindWithTag("explo");
+		if (explo) explosion_manager = (explosion_manager)explo.GetComponent("explosion_manager");
 		cam_sys = (cam_sys)Camera.main.GetComponent("cam_sys");
 		ParticleAnimator dead_animator = (ParticleAnimator)smork_dead.GetComponent("ParticleAnimator");
 		dead_animator.autodestruct = false;
